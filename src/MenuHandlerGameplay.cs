@@ -195,7 +195,7 @@ public class MenuHandlerGameplay : MonoBehaviour
     {
 
         // Polls once per frame with no timeout until an ad is ready.
-        while (!Advertisement.isReady())
+        while (!Advertisement.IsReady())
             yield return null;
 
         Advertisement.Show();

@@ -4,7 +4,7 @@ using UnityEngine.Advertisements;
 
 public class SelectCar : MonoBehaviour {
 
-	void start () {
+	void Start () {
 		GameObject.Find ("admob").SendMessage ("RequestInterstitial");
 		Advertisement.Initialize ("YOUR_UNITY_ADS_GAME_ID", false);
 	}	
