@@ -110,7 +110,7 @@ public class MenuHandlerGameplay : MonoBehaviour
         if (JsonParsing.str_SAinterstitial_onpause == "1")
             StartCoroutine(ShowAdWhenReady());
 
-        AudioSource [] audioSource= (AudioSource [])FindObjectsOfType(typeof(AudioSource));
+        AudioSource [] audioSources= (AudioSource [])FindObjectsOfType(typeof(AudioSource));
 
         if (!optionsMenuOn)
         {
@@ -120,13 +120,13 @@ public class MenuHandlerGameplay : MonoBehaviour
             // because "yield return null" is not time-scaled.
             Time.timeScale = 0f;
             optionsMenuOn = true;
-            foreach (AudioSource _audioSource in audioSource)
+            foreach (AudioSource audioSource in audioSources)
             {
                 // Sources that carry a Soundtracks component keep playing while paused. Only the
                 // other sources are muted.
-                if (_audioSource.GetComponent<Soundtracks>() == null)
+                if (audioSource.GetComponent<Soundtracks>() == null)
                 {
-                    _audioSource.enabled = false;
+                    audioSource.enabled = false;
                 }
             }
         }
@@ -137,11 +137,11 @@ public class MenuHandlerGameplay : MonoBehaviour
             Time.timeScale = 1.2f;
             optionsMenu.SetActive(false);
             optionsMenuOn = false;
-            foreach (AudioSource _audioSource in audioSource)
+            foreach (AudioSource audioSource in audioSources)
             {
-                if (_audioSource.GetComponent<Soundtracks>() == null)
+                if (audioSource.GetComponent<Soundtracks>() == null)
                 {
-                    _audioSource.enabled = true;
+                    audioSource.enabled = true;
                 }
             }
 
