@@ -245,16 +245,16 @@ public class MenuHandlerMainMenu : MonoBehaviour
         PlayerPrefs.SetInt("CarIndex", carIndex);
     }
 
-    public void SelectScene(string selectedLevelIndex)
+    public void SelectScene(string selectedSceneName)
     {
-        PlayerPrefs.SetString("SceneIndex", selectedLevelIndex);
+        PlayerPrefs.SetString("SceneIndex", selectedSceneName);
     }
 
     public void StartScene()
     {
-        string sceneIndex = PlayerPrefs.GetString("SceneIndex");
+        string sceneName = PlayerPrefs.GetString("SceneIndex");
         // The stored string is passed to LoadLevel as a scene name.
-        Application.LoadLevel(sceneIndex);
+        Application.LoadLevel(sceneName);
     }
 
     public void DisplayingGUI()
