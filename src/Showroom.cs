@@ -21,7 +21,6 @@ public class Showroom : MonoBehaviour {
 
 
 	void Start () {
-		playerCars = new GameObject[VehicleList.Instance.playerCars.Length];
 		playerCars = VehicleList.Instance.playerCars;
 		currentCar = GameObject.FindGameObjectWithTag ("Player");
 		carIndex = 0;
