@@ -1,4 +1,4 @@
-// One test a job of ../shared/JOBS.md, each through the example host's scenes and button presses.
+// One test for each thing the game does, each through the example host's scenes and button presses.
 using System;
 using System.IO;
 using UnityEngine;
@@ -6,11 +6,11 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
-public class JobTests {
+public class GameTests {
 	private readonly StringWriter log = new StringWriter ();
 	private Host host;
 
-	public JobTests () {
+	public GameTests () {
 		Console.SetOut (log);
 		PlayerPrefs.DeleteAll ();
 		Open ();
@@ -31,7 +31,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void M1_OpeningTheMenuWritesMissingKeysAndFollowsTheSavedVolume () {
+	public void OpeningTheMenuWritesMissingKeysAndFollowsTheSavedVolume () {
 		Assert.Equal (5, QualitySettings.GetQualityLevel ());
 		Assert.True (Advertisement.IsReady ());
 		Assert.Equal (1f, Time.timeScale);
@@ -51,7 +51,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void M2_EnableMenuShowsOnlyTheGivenPanelAndLeavesBackgroundAndShowroom () {
+	public void EnableMenuShowsOnlyTheGivenPanelAndLeavesBackgroundAndShowroom () {
 		host.Run ("ShowroomMenu");
 		host.Run ("EnableMenu getCoinsMenu");
 		Assert.True (Shown ("getCoinsMenu"));
@@ -65,7 +65,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void M3_OptionsAndGraphicsMenusToggleAndCloseEachOther () {
+	public void OptionsAndGraphicsMenusToggleAndCloseEachOther () {
 		host.Run ("OptionsMenu");
 		Assert.True (Shown ("optionsMenu"));
 		host.Run ("GraphicsMenu");
@@ -76,7 +76,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void M4_GraphicsButtonsSetTheQualityLevel () {
+	public void GraphicsButtonsSetTheQualityLevel () {
 		host.Run ("LowGraphics");
 		Assert.Equal (0, QualitySettings.GetQualityLevel ());
 		host.Run ("MedGraphics");
@@ -86,7 +86,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void M5_EnableSoundFlipsTheVolume () {
+	public void EnableSoundFlipsTheVolume () {
 		host.Run ("EnableSound");
 		Assert.Equal ((0, 0f, "off", false), (PlayerPrefs.GetInt ("PlayerVolume"), AudioListener.volume, SoundSprite.name, MenuHandlerMainMenu.Instance.soundsOn));
 		host.Run ("EnableSound");
@@ -94,7 +94,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void M6_ShowroomShowsOneDisabledCarAndBrowsesWithWrapAroundAndCooldown () {
+	public void ShowroomShowsOneDisabledCarAndBrowsesWithWrapAroundAndCooldown () {
 		host.Run ("ShowroomMenu");
 		Assert.True (Shown ("showroom"));
 		Assert.False (Shown ("notEnoughCoins"));
@@ -110,7 +110,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void M7_SelectedCarStoresTheShownCar () {
+	public void SelectedCarStoresTheShownCar () {
 		host.Run ("ShowroomMenu");
 		host.Run ("positiveCarIndex");
 		host.Run ("SelectedCar");
@@ -118,7 +118,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void M8_SelectSceneSetsTheModesAndStartSceneLoadsIt () {
+	public void SelectSceneSetsTheModesAndStartSceneLoadsIt () {
 		host.Run ("SelectScene Town_Highway_Night");
 		Assert.True (Showroom.Instance.highwayMode);
 		host.Run ("SelectScene Nowhere");
@@ -133,7 +133,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void M9_OnlyASuccessfulRewardAddsCoins () {
+	public void OnlyASuccessfulRewardAddsCoins () {
 		host.Run ("EarnVirtualItem true");
 		host.Run ("EarnVirtualItem false");
 		Assert.Equal (1500, PlayerPrefs.GetInt ("PlayerCoins"));
@@ -141,13 +141,13 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void M10_ExitEndsTheProgram () {
+	public void ExitEndsTheProgram () {
 		host.Run ("Exit");
 		Assert.False (host.running);
 	}
 
 	[Fact]
-	public void A1_ShippedSettingsAreReadAndEachSwitchShowsItsAd () {
+	public void ShippedSettingsAreReadAndEachSwitchShowsItsAd () {
 		Assert.Equal (("1", "0", "1", "1"), (JsonParsing.str_AMinterstitial_onpause, JsonParsing.str_SAinterstitial_onpause,
 			JsonParsing.str_AMinterstitial_onselection, JsonParsing.str_SAinterstitial_onselection));
 		JsonParsing.str_SAinterstitial_onselection = "0";
@@ -163,7 +163,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void G1_TheStageOpensWithTheChosenCarAtTheSpawner () {
+	public void TheStageOpensWithTheChosenCarAtTheSpawner () {
 		host.Run ("ShowroomMenu");
 		host.Run ("negativeCarIndex");
 		host.Run ("SelectedCar");
@@ -184,7 +184,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void G2_PauseSilencesAllButTheMusicAndResumes () {
+	public void PauseSilencesAllButTheMusicAndResumes () {
 		StartArena ();
 		host.Run ("OptionsMenu");
 		Assert.True (Shown ("optionsMenu"));
@@ -201,14 +201,14 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void G3_EnableSoundInAStageFlipsTheSavedVolume () {
+	public void EnableSoundInAStageFlipsTheSavedVolume () {
 		StartArena ();
 		host.Run ("EnableSound");
 		Assert.Equal ((0, 0f, "off"), (PlayerPrefs.GetInt ("PlayerVolume"), AudioListener.volume, SoundSprite.name));
 	}
 
 	[Fact]
-	public void G4_ResetCarPutsTheCarBackAtTheSpawner () {
+	public void ResetCarPutsTheCarBackAtTheSpawner () {
 		StartArena ();
 		Vector3 spawn = Car.transform.position;
 		Car.transform.position = new Vector3 (1, 2, 3);
@@ -217,7 +217,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void G5_RestartReloadsTheStageAndMainMenuWorksAgain () {
+	public void RestartReloadsTheStageAndMainMenuWorksAgain () {
 		StartArena ();
 		Car.transform.position = new Vector3 (1, 2, 3);
 		host.Run ("OptionsMenu");
