@@ -101,13 +101,13 @@ public class MenuHandlerGameplay : MonoBehaviour
 
     public void OptionsMenu()
     {
-        if (JsonParsing.str_AMinterstitial_onpause == "1")
+        if (!optionsMenuOn && JsonParsing.str_AMinterstitial_onpause == "1")
         {
             GameObject.Find("admob").SendMessage("ShowInterstitial");
             GameObject.Find("admob").SendMessage("RequestInterstitial");
         }
             
-        if (JsonParsing.str_SAinterstitial_onpause == "1")
+        if (!optionsMenuOn && JsonParsing.str_SAinterstitial_onpause == "1")
             StartCoroutine(ShowAdWhenReady());
 
         AudioSource [] audioSources= (AudioSource [])FindObjectsOfType(typeof(AudioSource));
